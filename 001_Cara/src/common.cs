@@ -28,7 +28,7 @@ namespace Cara
         public static List<String> getParamNames(string sql)
         {
             // Placeholder names are letters, digits and underscores, matched case-insensitively.
-            var regex = new Regex(@"\?(?<n>[a-z0-9_\_]+)", RegexOptions.IgnoreCase);
+            var regex = new Regex(@"\?(?<n>[a-z0-9_]+)", RegexOptions.IgnoreCase);
             List<String> l=new List<string>();
             if (regex.IsMatch(sql))
             {

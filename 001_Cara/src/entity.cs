@@ -19,6 +19,21 @@ namespace Cara
         /// </summary>
         public class Primary : System.Attribute
         { }
+        /// <summary>
+        /// Names the table of an entity class: [Cara.Attribute.TableName("people")].
+        /// </summary>
+        public class TableName : System.Attribute
+        {
+            private string name;
+            public TableName(string name)
+            {
+                this.name = name;
+            }
+            public string GetValue()
+            {
+                return name;
+            }
+        }
 
 
     }
@@ -83,9 +98,9 @@ namespace Cara
                         }
                         else if (p.PropertyType.Name == "DateTime")
                         {
-                            // MySQL zero dates arrive as this text and cannot be converted, so
-                            // they map to DateTime.MinValue.
-                            if (dr[colname].ToString() == "0000-00-00 00:00:00")
+                            // MySQL zero dates arrive as an invalid MySqlDateTime and cannot be
+                            // converted, so they map to DateTime.MinValue.
+                            if (dr[colname] is MySql.Data.Types.MySqlDateTime z && !z.IsValidDateTime)
                             {
                                 DateTime d = DateTime.MinValue;
                                 p.SetValue(this, d, null);

@@ -5,6 +5,7 @@ using System.Text;
 using System.Data;
 using MySql.Data.MySqlClient;
 using Veldavio;
+using Veldavio.Collection;
 
 namespace Cara
 {
@@ -102,7 +103,7 @@ namespace Cara
         /// </summary>
         public int Delete(Entity entity)
         {
-            string tablename = entity.TableName;
+            string tablename = entity.GetTableName();
             if (tablename.IsEmpty())
             {
                 this.Message = "表名为空，不能执行";

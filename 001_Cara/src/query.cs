@@ -1,4 +1,5 @@
 using Veldavio;
+using Veldavio.Collection;
 using MySql.Data.MySqlClient;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using Cara;
 
@@ -32,7 +33,7 @@ namespace DataSource
 		/// Created once when the class is first used and shared by every static method here; the
 		/// registry table data_source is read from and written to through this single connection.
 		/// </summary>
-		static private InterfaceConnection conn = ConnectionFactory.Create("mysql", "203.0.113.10", "<db_user>", "<db_password>", 3306, "migrater", "mysql");
+		static private InterfaceConnection conn = ConnectionFactory.Create("mysql", ConfigurationManager.AppSettings["DataSourceHost"] ?? "203.0.113.10", "<db_user>", "<db_password>", 3306, "migrater", "mysql");
 
 		/// <summary>
 		/// Rows are read lazily as the caller enumerates.

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Net.Sockets;
 using System.Net;
+using System.Configuration;
 using Veldavio.Hardware;
 using Veldavio.Collection;
 using Newtonsoft.Json;
@@ -83,7 +84,7 @@ namespace Veldavio.Login
             var macIps = NetCard.GetMacAndIP();
             foreach(var mac in macIps)
             {
-                var response = Net.RESTful.Get("http://203.0.113.10:8080/api/user/detail?addr=" + mac.mac);
+                var response = Net.RESTful.Get((ConfigurationManager.AppSettings["UserDetailUrl"] ?? "http://203.0.113.10:8080/api/user/detail?addr=") + mac.mac);
                 try
                 {
                     File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + "\\user.net.log", response);

@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.IO;
+using System.Configuration;
 using System.Diagnostics;
 namespace Veldavio.Net
 {
@@ -54,7 +55,7 @@ namespace Veldavio.Net
 			
 			try{
 				ProcessStartInfo info=new ProcessStartInfo();
-				info.FileName="c:\\wget.exe";
+				info.FileName=ConfigurationManager.AppSettings["WgetPath"] ?? "c:\\wget.exe";
 				// Embedded quotes become %22 so the URL stays one quoted argument. wget writes to
 				// file through -O.
 				info.Arguments="--user-agent=\"Mozilla/5.0\" \""+(url ?? "").Replace("\"","%22")+"\" -O \""+file+"\"";
@@ -68,7 +69,7 @@ namespace Veldavio.Net
 				return true;
 			}catch(Exception){
 				// Returns false when starting or waiting on the process throws, for example when
-				// c:\wget.exe is missing.
+				// the WgetPath program (c:\wget.exe by default) is missing.
 				return false;
 			}
 			
