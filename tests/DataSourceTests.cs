@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Linq;
 using Cara;
 using CommonUI.DB;
@@ -12,6 +13,8 @@ namespace Tests
         /// </summary>
         static InterfaceConnection Registry()
         {
+            // DataSource reads its host once; never let it fall back to the address in the code.
+            Assert.Equal("127.0.0.1", ConfigurationManager.AppSettings["DataSourceHost"]);
             var conn = ConnectionFactory.Create("registry", "127.0.0.1", "<db_user>", "<db_password>", 3306, "migrater");
             conn.Delete("delete from data_source where catalog=?catalog", "cara_test");
             return conn;
