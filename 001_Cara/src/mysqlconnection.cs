@@ -26,7 +26,7 @@ namespace Cara
         private string connectionStr
         {
             // Zero dates are allowed so rows holding "0000-00-00 00:00:00" can be read; Entity.Set
-            // maps that text to DateTime.MinValue.
+            // maps them to DateTime.MinValue.
             get { return "server=" + this.Host + ";user id=" + this.User + ";database=" + this.Catalog + ";password=" + this.Password + ";pooling=yes;port="+this.Port.ToString()+"; Allow Zero Datetime=true; CharSet=utf8; default command timeout=3600"; }
         }
         public MySQLConnection()
