@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text.RegularExpressions;
 using Stubs.Servers;
 using Veldavio.Entity;
 using Veldavio.Hardware;
