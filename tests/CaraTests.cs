@@ -131,6 +131,10 @@ namespace Tests
             Assert.Equal(-1, zero.Remove());
             Assert.Equal("主键值不能等于0", zero.Message);
             Assert.Equal(2L, Convert.ToInt64(conn.GetScalar("select count(*) from people")));
+            // The refusal's Message is no column: the same object is pushed once its key is set.
+            zero.id = 7;
+            Assert.Equal(1, zero.Push());
+            Assert.NotNull(conn.GetOne("select * from people where id=7"));
         }
 
         [Fact]

@@ -44,6 +44,7 @@ namespace Cara
     /// </summary>
     public class Entity
     {
+        [Cara.Attribute.NotMapping]
         public string Message { get; set; }
 
         /// <summary>
