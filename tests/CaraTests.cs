@@ -71,6 +71,7 @@ namespace Tests
             Assert.Equal(2, conn.Update("update people set age=?age where id>?id", 50, 2));
             Assert.Equal(1, conn.Delete("delete from people where id=?id", 1));
             Assert.Equal(0, conn.Add("insert into people (id, name) values (?id, ?name)", 2, "duplicate key"));
+            Assert.Contains("Duplicate entry", ((MySQLConnection)conn).Message);
         }
 
         [Fact]
@@ -119,6 +120,8 @@ namespace Tests
             Assert.Equal(73, conn.GetScalar("select age from people where id=10"));
             Assert.Equal(1, person.Remove());
             Assert.Null(conn.GetOne("select * from people where id=10"));
+            person.Get(10);
+            Assert.Equal("未找到数据", person.Message);
         }
 
         [Fact]

@@ -1,7 +1,7 @@
 using Cara;
 using Xunit;
 
-// ConnectionPool is process-wide and holds no lock.
+// The tests share one database, its tables and the process-wide ConnectionPool.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests

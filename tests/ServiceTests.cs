@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Stubs.Servers;
 using Veldavio.Entity;
 using Veldavio.Hardware;
@@ -19,10 +21,11 @@ namespace Tests
         const int AuthPort = 18080;
         static readonly string OssFolder = Path.Combine(Path.GetTempPath(), "oss-stand-in");
         static readonly string Mac = NetCard.GetMacAndIP().First().mac;
+        static readonly string LongName = new string('n', 200);
 
         static ServiceTests()
         {
-            var users = new Dictionary<string, AuthUser> { { Mac, new AuthUser { userId = "7", username = "ada", email = "ada@example.org" } } };
+            var users = new Dictionary<string, AuthUser> { { Mac, new AuthUser { userId = "7", username = "ada", email = "ada@example.org" } }, { "00:00:00:00:00:01", new AuthUser { username = LongName } } };
             new SignInServer(users).Start(AuthPort, 18081);
             new OssServer("key", "secret", OssFolder).Start(18082);
         }
@@ -46,6 +49,11 @@ namespace Tests
             var login = new AutoLogin { Server = "127.0.0.1", Port = AuthPort };
             Assert.Equal("ada", login.TestMac(Mac.ToLower()));
             Assert.Equal("Error:空MAC地址", login.TestMac(""));
+            // A reply longer than the first read buffer (256 bytes) is read whole.
+            var reply = Task.Run(() => login.TestMac("00:00:00:00:00:01"));
+            Assert.True(reply.Wait(5000));
+            Assert.Equal(LongName, reply.Result);
+            Assert.Equal("Error:未能建立远程服务器连接", new AutoLogin { Server = "127.0.0.1", Port = HttpPeer.FreePort() }.TestMac(Mac));
         }
 
         [Fact]
@@ -77,6 +85,23 @@ namespace Tests
             Assert.Matches("^db/cat/01[0-9a-f]+\\.jpg$", first);
             Assert.NotEqual(first, second);
             Assert.Equal("", Veldavio.Product.File.GetFileName("db", "cat", "jpg", "127.0.0.1", HttpPeer.FreePort()));
+            // The connection is closed once the reply is read.
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var closed = Task.Run(() =>
+            {
+                using (var client = listener.AcceptTcpClient())
+                {
+                    var stream = client.GetStream();
+                    stream.ReadTimeout = 3000;
+                    new StreamReader(stream).ReadLine();
+                    stream.Write(new byte[] { 110, 10 }, 0, 2);
+                    return stream.Read(new byte[1], 0, 1);
+                }
+            });
+            Assert.Equal("n", Veldavio.Product.File.GetFileName("db", "cat", "jpg", "127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port));
+            Assert.Equal(0, closed.Result);
+            listener.Stop();
         }
     }
 }

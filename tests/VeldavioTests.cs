@@ -38,6 +38,7 @@ namespace Tests
         {
             Assert.Equal("2015-03-21", "21st March 2015".FormatDate());
             Assert.Equal("2015-03-03", "3rd March 2015".FormatDate());
+            Assert.Equal("2015-03-12", "12th March 2015".FormatDate());
             Assert.Equal("", "no date".FormatDate());
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", "abc".MakeMD5());
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", "ABC".MakeMD5(true));
@@ -173,6 +174,8 @@ namespace Tests
                 peer.Headers.Clear();
                 peer.Headers["Content-Type"] = "application/pdf";
                 Assert.Equal(".pdf", Veldavio.Web.FileType.GetExtension(peer.Url + "get").FileType);
+                peer.Headers["Content-Type"] = "image/png";
+                Assert.Equal(".png", Veldavio.Web.FileType.GetExtension(peer.Url + "get").FileType);
                 peer.Headers["Content-Type"] = "application/octet-stream";
                 Assert.Equal("", Veldavio.Web.FileType.GetExtension(peer.Url + "get").FileType);
                 peer.Headers.Clear();
@@ -188,6 +191,7 @@ namespace Tests
             var html = new DataObject();
             html.SetData(DataFormats.Html, new MemoryStream(Encoding.UTF8.GetBytes(" <b>粗</b> ")));
             Assert.Equal("<b>粗</b>", Veldavio.Windows.Clipboard.GetHtmlObject(html));
+            Assert.Equal("<i>斜</i>", Veldavio.Windows.Clipboard.GetHtmlObject(new DataObject(DataFormats.Html, " <i>斜</i> ")));
             Assert.Equal("", Veldavio.Windows.Clipboard.GetHtmlObject(new DataObject(DataFormats.StringFormat, "text")));
             Assert.Equal("", Veldavio.Windows.Clipboard.GetStringObject(html));
         }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Cara
 {
     /// <summary>
-    /// Process-wide registry of connections keyed by Name; it holds no lock.
+    /// Process-wide registry of connections keyed by Name; each call locks the list.
     /// </summary>
     public static class ConnectionPool
     {
@@ -13,13 +13,16 @@ namespace Cara
         /// </summary>
         static internal InterfaceConnection Get(string name)
         {
-            return pool.Find(c => c.Name == name);
+            lock (pool) return pool.Find(c => c.Name == name);
         }
         static internal void Add(InterfaceConnection connection)
         {
             // Adding replaces any earlier entry with the same name, so names stay unique.
-            pool.RemoveAll(c => c.Name == connection.Name );
-            pool.Add(connection);
+            lock (pool)
+            {
+                pool.RemoveAll(c => c.Name == connection.Name );
+                pool.Add(connection);
+            }
         }
     }
 }

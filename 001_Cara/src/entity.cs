@@ -66,10 +66,15 @@ namespace Cara
 
         /// <summary>
         /// Copies each column into the property of the same name, ignoring case; columns with no
-        /// property are skipped. A null DataRow throws here.
+        /// property are skipped. A null DataRow (no row found) sets Message and changes nothing.
         /// </summary>
         public void Set(System.Data.DataRow dr)
         {
+            if (dr == null)
+            {
+                this.Message = "未找到数据";
+                return;
+            }
             var type = this.GetType();
             var ps = type.GetProperties();
 
@@ -430,7 +435,7 @@ namespace Cara
         }
         /// <summary>
         /// Loads the row with that key into this object; when the row is missing, Set receives
-        /// null.
+        /// null and sets Message.
         /// </summary>
         public void Get(object primaryKey)
         {

@@ -43,8 +43,7 @@ namespace Cara
             this.Type = "mysql";
         }
         /// <summary>
-        /// Any error is swallowed and reported as 0 rows affected, so failure looks the same as a
-        /// statement that matched nothing.
+        /// Any error is reported as 0 rows affected, with its text in Message.
         /// </summary>
         private int executeNonQuery(string sql, params Object[] paramList)
         {
@@ -54,8 +53,9 @@ namespace Cara
             {
                 return MySqlHelper.ExecuteNonQuery(connectionStr, sql, Cara.common.getParams(sql,paramList));
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+				this.Message = ex.Message;
 				return 0;
             }
 

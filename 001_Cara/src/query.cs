@@ -9,7 +9,8 @@ namespace Cara
     public static class Query
     {
         /// <summary>
-        /// Materializes one row into a new T; when no row matches, Set receives null.
+        /// Materializes one row into a new T; when no row matches, Set receives null and the
+        /// empty T carries Message.
         /// </summary>
         public static T GetOne<T>(this InterfaceConnection conn, string sql, params Object[] paramList) where T : Entity, new()
         {

@@ -143,7 +143,7 @@ namespace Veldavio
                 // Suffixes are stripped by their final digit, e.g. "21st" becomes "21" and "13th"
                 // becomes "13". Replacement is plain text, so letters elsewhere in the string are
                 // changed too.
-                s = s.Replace("1st", "1").Replace("2nd", "2").Replace("3rd", "3").Replace("3th", "3").Replace("4th", "4").Replace("5th", "5").Replace("6th", "6").Replace("7th", "7").Replace("8th", "8").Replace("9th", "9").Replace("0th", "0");
+                s = s.Replace("1st", "1").Replace("1th", "1").Replace("2nd", "2").Replace("2th", "2").Replace("3rd", "3").Replace("3th", "3").Replace("4th", "4").Replace("5th", "5").Replace("6th", "6").Replace("7th", "7").Replace("8th", "8").Replace("9th", "9").Replace("0th", "0");
                 DateTime dt;
                 // Parsing follows the current culture, so the same text can map to different dates
                 // on different machines.

@@ -8,7 +8,7 @@ using System.Net.Sockets;
 
 namespace System.Management
 {
-    public class ManagementClass
+    public class ManagementClass : IDisposable
     {
         private string path;
 
@@ -46,19 +46,33 @@ namespace System.Management
             }
             return instances;
         }
+
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObjectCollection : List<ManagementObject>
+    /// <summary>
+    /// Holds no handles, so Dispose has nothing to release.
+    /// </summary>
+    public class ManagementObjectCollection : List<ManagementObject>, IDisposable
     {
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObject
+    public class ManagementObject : IDisposable
     {
         internal Dictionary<string, object> properties = new Dictionary<string, object>();
 
         public object this[string name]
         {
             get { return properties[name]; }
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

@@ -39,7 +39,7 @@ namespace Veldavio.Controls
         public void SetSubItemText(ListViewItem lvi, string SubItemName,string value)
         {
             int index = GetSubItemIndex(SubItemName);
-            lvi.SubItems[index].Text = value;
+            if (index > -1) lvi.SubItems[index].Text = value;
         }
 
         public int GetSubItemIndex(string SubItemName)

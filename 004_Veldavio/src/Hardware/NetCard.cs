@@ -35,7 +35,10 @@ namespace Veldavio.Hardware
                     var mac = mo["MacAddress"].ToString();
                     list.Add(new MacAndIP(mac, ip.ToList()));
                 }
+                mo.Dispose();
             }
+            moc2.Dispose();
+            mc.Dispose();
             return list;
         }
 

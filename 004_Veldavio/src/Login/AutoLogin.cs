@@ -34,12 +34,26 @@ namespace Veldavio.Login
             if (!string.IsNullOrEmpty(mac))
             {
                 var client = new TcpClient();
-                client.Connect(IPAddress.Parse(Server), Port);
+                try
+                {
+                    client.Connect(IPAddress.Parse(Server), Port);
+                }
+                catch (SocketException)
+                {
+                    client.Close();
+                    client = null;
+                }
                 if (client != null)
                 {
-                    SendMessage(client, "Auth " + mac);
-                    name = ReadResponse(client);
-                    client.Close();
+                    try
+                    {
+                        SendMessage(client, "Auth " + mac);
+                        name = ReadResponse(client);
+                    }
+                    finally
+                    {
+                        client.Close();
+                    }
                 }
                 else
                 {
@@ -73,6 +87,7 @@ namespace Veldavio.Login
                 //Read() 从此流中将字节读入 数组 中，并返回读取的字节数。 
                 i = client.GetStream().Read(bytes, len, (bytes.Length - len));
                 len = len + i;
+                if (len == bytes.Length) Array.Resize(ref bytes, bytes.Length * 2);
                 //从流中取出服务器端发送的数据，并存入byte[]中
             } while (client.GetStream().DataAvailable);
 

@@ -10,13 +10,13 @@ namespace Veldavio.Net
         public static string SendTcpCommand(string server, int port, string msg, bool hasReturn)
         {
             var result = "";
+            var client = new TcpClient();
             try
             {
-                var client = new TcpClient();
                 client.Connect(IPAddress.Parse(server), port);
                 NetworkStream stream = client.GetStream();
-                Send(stream, msg);
-                if (hasReturn)
+                result = Send(stream, msg);
+                if (hasReturn && result == "")
                 {
                     result = GetReturn(stream);
                 }
@@ -26,6 +26,10 @@ namespace Veldavio.Net
             catch (Exception ex)
             {
                 result = ex.Message;
+            }
+            finally
+            {
+                client.Close();
             }
             return result;
         }

@@ -13,9 +13,10 @@ namespace Veldavio.Product
 		/// failure, and null if the server closes without replying.
 		/// </summary>
 		public static string GetFileName(string db,string category,string extname,string server="192.168.1.144",int port=8152){
+			TcpClient client = null;
 			try{
 				IPAddress IP = IPAddress.Parse(server);
-				TcpClient client = new TcpClient();
+				client = new TcpClient();
 				client.SendTimeout=3000;
 				client.ReceiveTimeout=3000;
 				client.Connect(IP,port);
@@ -32,6 +33,8 @@ namespace Veldavio.Product
 				return sr.ReadLine();
 			}catch(Exception){
 				return "";
+			}finally{
+				if(client!=null)client.Close();
 			}
 			
 		}

@@ -34,12 +34,13 @@ namespace Veldavio.Web
             }
 
             result.Url = url;
+            HttpWebResponse response = null;
             try
             {
                 // The HEAD request times out after 3000 ms. A failed connection, a timeout or an
                 // error status thrown by GetResponse goes to the catch below, which puts the
                 // exception text in Message.
-                HttpWebResponse response = CreateGetHttpResponse(url, 3000, null);
+                response = CreateGetHttpResponse(url, 3000, null);
                 // AllowAutoRedirect is on, so this is normally the status of the final hop.
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
@@ -119,7 +120,7 @@ namespace Veldavio.Web
                     var location = response.GetResponseHeader("Location");
                     if (!string.IsNullOrEmpty(location))
                     {
-                        GetExtension(location);
+                        return GetExtension(location);
                     }
                 }
                 else if (response.StatusCode == HttpStatusCode.RequestTimeout)
@@ -135,6 +136,10 @@ namespace Veldavio.Web
                 // whenever the prefix check passed.
                 result.Message = ex.Message;
                 return result;
+            }
+            finally
+            {
+                if (response != null) response.Close();
             }
         }
         /// <summary>
@@ -435,20 +440,20 @@ namespace Veldavio.Web
             dics.Add(".ivr", "i-world/i-vrml");
             dics.Add(".bmp", "image/bmp");
             dics.Add(".cod", "image/cis-cod");
-            dics.Add(".ifm", "image/gif");
+            dics.Add(".gif", "image/gif");
             dics.Add(".ief", "image/ief");
             dics.Add(".ifs", "image/ifs");
             dics.Add(".j2k", "image/j2k");
             dics.Add(".jpg", "image/jpeg");
             dics.Add(".nbmp", "image/nbmp");
             dics.Add(".jfif", "image/pipeg");
-            dics.Add(".pnz", "image/png");
+            dics.Add(".png", "image/png");
             dics.Add(".si6", "image/si6");
             dics.Add(".svg", "image/svg+xml");
             dics.Add(".svh", "image/svh");
             dics.Add(".tif", "image/tiff");
             dics.Add(".toy", "image/toy");
-            dics.Add(".svf", "image/vnd");
+            dics.Add(".svf", "image/vnd.svf");
             dics.Add(".si9", "image/vnd.lgtwap.sis");
             dics.Add(".nokia-op-logo", "image/vnd.nok-oplogo-color");
             dics.Add(".rf", "image/vnd.rn-realflash");
@@ -485,7 +490,7 @@ namespace Veldavio.Web
             dics.Add(".323", "text/h323");
             dics.Add(".htm", "text/html");
             dics.Add(".uls", "text/iuls");
-            dics.Add(".rc", "text/plain");
+            dics.Add(".txt", "text/plain");
             dics.Add(".rtx", "text/richtext");
             dics.Add(".sct", "text/scriptlet");
             dics.Add(".tsv", "text/tab-separated-values");
@@ -503,7 +508,7 @@ namespace Veldavio.Web
             dics.Add(".talk", "text/x-speech");
             dics.Add(".vcf", "text/x-vcard");
             dics.Add(".mel", "text/x-vmel");
-            dics.Add(".xsit", "text/xml");
+            dics.Add(".xml", "text/xml");
             dics.Add(".xul", "text/xul");
             dics.Add(".3gp", "video/3gpp");
             dics.Add(".fvi", "video/isivideo");

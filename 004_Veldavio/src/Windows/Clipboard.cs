@@ -40,7 +40,9 @@ namespace Veldavio.Windows
             {
                 string str = "";
                 //将所获得的对象转换为MemoryStream对象
-                MemoryStream ms = idata.GetData("Html Format") as MemoryStream;
+                var data = idata.GetData("Html Format");
+                if (data is string html) return html.Trim();
+                MemoryStream ms = data as MemoryStream;
 
                 // Rewinding makes sure the whole stream is read even if its position was moved
                 // earlier.
