@@ -4,6 +4,6 @@
 set -e
 cd "$(dirname "$0")/.."
 mysqladmin -u root status > /dev/null 2>&1 || service mariadb start
-mysql -u root < 003_DataSource/data_source.sql
+mysql -u root < DataSource/data_source.sql
 mysql -u root < tests/setup.sql
 xvfb-run -a dotnet test Libraries.slnx
