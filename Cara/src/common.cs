@@ -20,9 +20,7 @@ namespace Cara
         public static MySqlParameter[] getParams(string sql, params Object[] paramList)
         {
             var n = getParamNames(sql);
-            var p = n.Zip(paramList, (f, s) => new MySqlParameter("?" + f, s)).ToArray();
-            
-            return p;
+            return n.Zip(paramList, (f, s) => new MySqlParameter("?" + f, s)).ToArray();
         }
 
         public static List<String> getParamNames(string sql)

@@ -62,7 +62,7 @@ namespace Cara
 					r=Get(name);
 					if (r==null)
 					{
-						r=Cara.ConnectionFactory.Create("mirenix.kehu", "192.168.1.10", "root", "YOUR_PASSWORD", 8499, "kehu");
+						r=Create("mirenix.kehu", "192.168.1.10", "root", "YOUR_PASSWORD", 8499, "kehu");
 					}
 					break;
 				case "storm146":

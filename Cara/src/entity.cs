@@ -108,8 +108,7 @@ namespace Cara
                             // converted, so they map to DateTime.MinValue.
                             if (dr[colname] is MySql.Data.Types.MySqlDateTime z && !z.IsValidDateTime)
                             {
-                                DateTime d = DateTime.MinValue;
-                                p.SetValue(this, d, null);
+                                p.SetValue(this, DateTime.MinValue, null);
                             }
                             else
                             {
@@ -149,7 +148,7 @@ namespace Cara
         private bool IsNullValue(PropertyInfo p)
         {
             var v = p.GetValue(this, null);
-            return v == null ? true : false;
+            return v == null;
         }
         private bool IsNotMapping(PropertyInfo p)
         {
@@ -266,7 +265,6 @@ namespace Cara
         {
             var type = this.GetType();
             var ps = type.GetProperties();
-            List<string> l = new List<string>();
             foreach (var p in ps)
             {
                 if (p.Name.ToLower() == field.ToLower())
@@ -385,7 +383,7 @@ namespace Cara
             foreach (var o in attrs)
             {
                 if (o.GetType().Name.ToLower() == attrname.ToLower())
-                    return o as object;
+                    return o;
             }
             return null;
         }

@@ -89,8 +89,7 @@ namespace Cara
             var ps = p.Map(kv => new MySqlParameter("?" + kv.Key, kv.Value)).ToArray();
             
 
-            int r=MySqlHelper.ExecuteNonQuery(connectionStr, sql, ps);
-            return r;
+            return MySqlHelper.ExecuteNonQuery(connectionStr, sql, ps);
         }
         public int Add(string sql, params Object[] paramList)
         {
@@ -255,8 +254,7 @@ namespace Cara
         public DataSet GetDataSet(string sql, params Object[] paramList)
         {
             MySqlParameter[] ps = Cara.common.getParams(sql, paramList);
-            var ds = MySqlHelper.ExecuteDataset(connectionStr, sql, ps);
-            return ds;
+            return MySqlHelper.ExecuteDataset(connectionStr, sql, ps);
         }
         #endregion
     }

@@ -32,7 +32,7 @@ namespace Veldavio
             {
                 // Only byte values 0 to 31 count, so space (32) and DEL (127) are not reported; an
                 // empty array returns false.
-                if (Convert.ToChar(b) < 32)  //除空格外的控制字符
+                if (b < 32)  //除空格外的控制字符
                     return true;
             }
 

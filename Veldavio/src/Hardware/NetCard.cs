@@ -23,11 +23,10 @@ namespace Veldavio.Hardware
 
         public static List<MacAndIP> GetMacAndIP()
         {
-            ManagementClass mc;
-            mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
-            ManagementObjectCollection moc2 = mc.GetInstances();
+            ManagementClass mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
+            ManagementObjectCollection moc = mc.GetInstances();
             var list = new List<MacAndIP>();
-            foreach (ManagementObject mo in moc2)
+            foreach (ManagementObject mo in moc)
             {
                 if (mo["IPEnabled"].ToString().ToLower() == "true")
                 {
@@ -37,7 +36,7 @@ namespace Veldavio.Hardware
                 }
                 mo.Dispose();
             }
-            moc2.Dispose();
+            moc.Dispose();
             mc.Dispose();
             return list;
         }

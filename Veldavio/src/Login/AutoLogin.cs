@@ -83,12 +83,9 @@ namespace Veldavio.Login
             int len = 0;
             do
             {
-                int i;
                 //Read() 从此流中将字节读入 数组 中，并返回读取的字节数。 
-                i = client.GetStream().Read(bytes, len, (bytes.Length - len));
-                len = len + i;
+                len += client.GetStream().Read(bytes, len, bytes.Length - len);
                 if (len == bytes.Length) Array.Resize(ref bytes, bytes.Length * 2);
-                //从流中取出服务器端发送的数据，并存入byte[]中
             } while (client.GetStream().DataAvailable);
 
             return Encoding.Unicode.GetString(bytes, 0, len);

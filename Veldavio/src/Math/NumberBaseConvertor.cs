@@ -20,19 +20,18 @@ namespace Veldavio.Math
                 quotient = quotient / 62;
                 list.Add((int)remainder);
             }
-            var base62str = string.Join("", list.Select(n => base62[n]).Reverse());
-            return base62str;
+            return string.Join("", list.Select(n => base62[n]).Reverse());
         }
 
         public static long Base62TOBase10(string base62)
         {
-            var list = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz";//62个字符
+            var digits = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz";//62个字符
             var y = base62.Length - 1;
             long x = 0;
             foreach (var b62 in base62.ToCharArray())
             {
                 var p = (long)System.Math.Pow(62, y);
-                var index = list.IndexOf(b62);
+                var index = digits.IndexOf(b62);
                 x += index * p;
                 y--;
             }
@@ -55,19 +54,18 @@ namespace Veldavio.Math
                 quotient = quotient / 36;
                 list.Add((int)remainder);
             }
-            var base36str = string.Join("", list.Select(n => base36[n]).Reverse());
-            return base36str;
+            return string.Join("", list.Select(n => base36[n]).Reverse());
         }
         
         public static long Base36TOBase10(string base36)
         {
-            var list = "0123456789abcdefghijklmnopqrstuvwxyz";
+            var digits = "0123456789abcdefghijklmnopqrstuvwxyz";
             var y = base36.Length - 1;
             long x = 0;
             foreach (var b36 in base36.ToCharArray())
             {
                 var p = (long)System.Math.Pow(36, y);
-                var index = list.IndexOf(b36);
+                var index = digits.IndexOf(b36);
                 x += index * p;
                 y--;
             }

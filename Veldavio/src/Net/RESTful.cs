@@ -92,7 +92,7 @@ namespace Veldavio.Net
             {
                 // 读取反馈数据
                 StreamReader reader = new StreamReader(response.GetResponseStream());
-                // 写入接受数据的变量中s
+                // 写入接受数据的变量中
                 result = reader.ReadToEnd();
             }
             return result;
@@ -128,7 +128,7 @@ namespace Veldavio.Net
             {
                 // 读取反馈数据
                 StreamReader reader = new StreamReader(response.GetResponseStream());
-                // 写入接受数据的变量中s
+                // 写入接受数据的变量中
                 result = reader.ReadToEnd();
             }
             return result;
@@ -155,7 +155,7 @@ namespace Veldavio.Net
             {
                 // 读取反馈数据
                 StreamReader reader = new StreamReader(response.GetResponseStream());
-                // 写入接受数据的变量中s
+                // 写入接受数据的变量中
                 result = reader.ReadToEnd();
             }
             return result;

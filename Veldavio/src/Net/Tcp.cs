@@ -21,7 +21,6 @@ namespace Veldavio.Net
                     result = GetReturn(stream);
                 }
                 stream.Close();
-                client.Close();
             }
             catch (Exception ex)
             {

@@ -115,7 +115,7 @@ namespace Veldavio.Web
                     return result;
                 }
                 // Location        
-                if ((response.StatusCode == HttpStatusCode.Redirect || response.StatusCode == HttpStatusCode.Found || response.StatusCode == HttpStatusCode.Found || response.StatusCode == HttpStatusCode.MovedPermanently) || response.StatusCode == HttpStatusCode.SeeOther)
+                if (response.StatusCode == HttpStatusCode.Found || response.StatusCode == HttpStatusCode.MovedPermanently || response.StatusCode == HttpStatusCode.SeeOther)
                 {
                     var location = response.GetResponseHeader("Location");
                     if (!string.IsNullOrEmpty(location))
