@@ -53,10 +53,10 @@ namespace DataSource
 		public static Dictionary<string, InterfaceConnection> GetConnection(string name)
 		{
 			string sql = "select * from data_source where name=?name";
-			List<DataRow> ret = conn.GetDataList(sql, name);
-			if (ret.Count == 1)
+			List<DataRow> rows = conn.GetDataList(sql, name);
+			if (rows.Count == 1)
 			{
-				DataRow dr = ret[0];
+				DataRow dr = rows[0];
 				InterfaceConnection master = null, slave = null;
 				// Port must parse as an integer; a non-numeric port value throws here.
 				slave = ConnectionFactory.Create("", dr["host"].ToString(),
@@ -76,10 +76,10 @@ namespace DataSource
 					master = slave;
 				}
 
-				var ret_conns = new Dictionary<string, InterfaceConnection>();
-				ret_conns.Add("master", master);
-				ret_conns.Add("slave", slave);
-				return ret_conns;
+				var connections = new Dictionary<string, InterfaceConnection>();
+				connections.Add("master", master);
+				connections.Add("slave", slave);
+				return connections;
 			}
 			return null;
 		}
